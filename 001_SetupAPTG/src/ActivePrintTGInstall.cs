@@ -27,8 +27,8 @@ namespace SetupAPTG
 
             if (path != null)
             {
-                // Quoting keeps spaces in either path within one argument.
-                Process p = Process.Start(string.Format("\"{0}\"", path), arg == null ? "" : string.Format("\"{0}\"", arg));
+                // The file name is passed as it is; quoting keeps spaces in Setup.ini's path within one argument.
+                Process p = Process.Start(path, arg == null ? "" : string.Format("\"{0}\"", arg));
                 p.WaitForExit();
             }           
             else
