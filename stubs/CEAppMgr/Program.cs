@@ -17,7 +17,7 @@ namespace CEAppMgr
                 return 1;
             }
 
-            // section -> key -> value; keys of one name (several Component lines) are kept in order.
+            // section -> its key/value pairs in file order, so several lines of one key (Component) are all kept.
             Dictionary<string, List<KeyValuePair<string, string>>> ini = new Dictionary<string, List<KeyValuePair<string, string>>>(StringComparer.OrdinalIgnoreCase);
             List<KeyValuePair<string, string>> section = null;
             foreach (string raw in File.ReadAllLines(args[0]))
@@ -25,8 +25,11 @@ namespace CEAppMgr
                 string line = raw.Trim();
                 if (line.StartsWith("[") && line.EndsWith("]"))
                     ini[line.Substring(1, line.Length - 2).Trim()] = section = new List<KeyValuePair<string, string>>();
-                else if (section != null && line.Contains("=") && !line.StartsWith(";"))
-                    section.Add(new KeyValuePair<string, string>(line.Substring(0, line.IndexOf('=')).Trim(), line.Substring(line.IndexOf('=') + 1).Trim()));
+                else if (section != null && line.IndexOf('=') >= 0 && !line.StartsWith(";"))
+                {
+                    int eq = line.IndexOf('=');
+                    section.Add(new KeyValuePair<string, string>(line.Substring(0, eq).Trim(), line.Substring(eq + 1).Trim()));
+                }
             }
 
             foreach (string component in Values(ini, "CEAppManager", "Component"))
