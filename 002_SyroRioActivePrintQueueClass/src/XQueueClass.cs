@@ -353,10 +353,16 @@ namespace SyroRio.ActivePrint.QueueClass
 			// OpenOrCreate keeps an existing file, so SetLength(0) is needed to cut off any longer
 			// previous contents.
 			FileStream fs=new FileStream(filepath,FileMode.OpenOrCreate,FileAccess.ReadWrite);
-			fs.SetLength(0);
-			fs.Write(buffer,0,buffer.Length);
-			fs.Flush();
-			fs.Close();
+			try
+			{
+				fs.SetLength(0);
+				fs.Write(buffer,0,buffer.Length);
+				fs.Flush();
+			}
+			finally
+			{
+				fs.Close();
+			}
 		}
 		public static byte[] SaveQueueClass(XQueueClass queue)
 		{
@@ -402,7 +408,7 @@ namespace SyroRio.ActivePrint.QueueClass
 			// A missing file gives an empty queue rather than an error.
 			if(File.Exists(filepath))
 			{
-				FileStream fs=new FileStream(filepath,FileMode.Open,FileAccess.ReadWrite);
+				FileStream fs=new FileStream(filepath,FileMode.Open,FileAccess.Read);
 				byte[] buffer=new byte [fs.Length];
 				fs.Read(buffer,0,buffer.Length);
 				fs.Close();
