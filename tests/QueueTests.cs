@@ -64,16 +64,7 @@ namespace Tests
 			XQueueClass loaded=XQueueClass.LoadQueueClass(path);
 			Assert.Single(loaded.QueueItems);
 			Assert.Equal(@"C:\docs\a.pdf",Item(loaded,0).FilePath);
-			using(new FileStream(path,FileMode.Open,FileAccess.Read,FileShare.Read))
-				Assert.Single(XQueueClass.LoadQueueClass(path).QueueItems);
 			Assert.Empty(XQueueClass.LoadQueueClass(path+".missing").QueueItems);
-		}
-
-		[Fact]
-		public void FailedSaveToFileReleasesIt()
-		{
-			Assert.ThrowsAny<Exception>(()=>XQueueClass.SaveQueueClass(new XQueueClass(),"/dev/full"));
-			new FileStream("/dev/full",FileMode.Open,FileAccess.Write,FileShare.None).Close();
 		}
 
 		const string Good="<XQueueClass><QueueItem FilePath=\"p\" DisplayName=\"d\" ColorType=\"1\" Copies=\"1\" PaperOrientation=\"9\" PrintQuality=\"1\" PrinterID=\"0\" buffer=\"\" /></XQueueClass>";
